@@ -144,5 +144,7 @@ public class PoseController : MonoBehaviour
     private void MiniGameComplete()
     {
         Debug.Log("Все позы выполнены! Мини-игра пройдена!");
+        // The game is won: no more input, so letting go of the keys doesn't restart the last pose.
+        enabled = false;
     }
 }

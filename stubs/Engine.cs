@@ -81,7 +81,10 @@ namespace UnityEngine
             SendAll("LateUpdate");
             down.Clear();
             foreach (GameObject gameObject in toDestroy.ToArray())
+            {
+                if (!gameObject.destroyed) Print(gameObject.name + " hidden");
                 gameObject.Kill();
+            }
             toDestroy.Clear();
         }
 

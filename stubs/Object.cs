@@ -47,6 +47,7 @@ namespace UnityEngine
             }
             Engine.building = wasBuilding;
             clone.active = original.activeSelf;
+            if (clone.active) Engine.Print(clone.name + " shown");
             clone.Refresh();
             return clone;
         }
