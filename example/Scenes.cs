@@ -111,7 +111,6 @@ public static class Scenes
 
         GameObject panel = new GameObject("DialoguePanel");
         RectTransform panelTransform = panel.AddComponent<RectTransform>();
-        panelTransform.sizeDelta = new Vector2(200, 80);
         panel.AddComponent<ContentSizeFitter>();
         panel.AddComponent<Animator>();
         Set(new GameObject("Dialogue").AddComponent<Dialogue>(),
