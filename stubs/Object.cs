@@ -46,8 +46,7 @@ namespace UnityEngine
                     }
             }
             Engine.building = wasBuilding;
-            clone.active = original.activeSelf;
-            if (clone.active) Engine.Print(clone.name + " shown");
+            Engine.Print(clone.name + " shown");
             clone.Refresh();
             return clone;
         }

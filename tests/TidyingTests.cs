@@ -25,8 +25,10 @@ public class TidyingTests
         Engine.Release(KeyCode.D);
     }
 
-    private static void Use()
+    // Walks to x and presses Space there.
+    private static void UseAt(float x)
     {
+        WalkTo(x);
         Play.Until(Asleep);
         Engine.Tap(KeyCode.Space);
     }
@@ -46,33 +48,26 @@ public class TidyingTests
         TMP_Text quest = Engine.Find("Quest").GetComponent<TMP_Text>();
         Assert.Equal("Поставь книгу на полку.", quest.text);
         // The broom belongs to the next task.
-        WalkTo(9);
-        Use();
+        UseAt(9);
         Assert.Null(hands.heldItem);
-        WalkTo(2);
-        Use();
+        UseAt(2);
         Assert.Equal("Book", hands.heldItem.gameObject.name);
         Assert.True(Engine.Find("Shelf").activeSelf);
-        WalkTo(6);
-        Use();
+        UseAt(6);
         Assert.Null(hands.heldItem);
         Assert.Equal("Подмети пол метлой.", quest.text);
 
-        WalkTo(9);
-        Use();
+        UseAt(9);
         Assert.True(Engine.Find("Dirt1").activeSelf && Engine.Find("Dirt2").activeSelf);
-        WalkTo(4);
-        Use();
+        UseAt(4);
         Engine.Run(5.1f);
         Assert.False(Engine.Find("Dirt1").activeSelf);
         // Not back while a spot is still dirty.
-        WalkTo(9);
-        Use();
+        UseAt(9);
         Assert.Equal("Broom", hands.heldItem.gameObject.name);
         Assert.False(Engine.Find("BroomPlace").activeSelf);
-        WalkTo(12);
-        Use();
-        // Sweeping holds the player still; the capybara wakes at least 4 s after it stops snoring.
+        UseAt(12);
+        // Sweeping holds the player still. The capybara snored at the tap, and wakes 4 s after its warning.
         Engine.Press(KeyCode.A);
         Engine.Run(1);
         Engine.Release(KeyCode.A);
@@ -80,8 +75,7 @@ public class TidyingTests
         Engine.Run(4.1f);
         Assert.Equal("Верни метлу на место.", quest.text);
         Assert.True(Engine.Find("BroomPlace").activeSelf);
-        WalkTo(9);
-        Use();
+        UseAt(9);
         Assert.Null(hands.heldItem);
         Play.Until(() => SceneManager.GetActiveScene().buildIndex == 4, 5);
     }
