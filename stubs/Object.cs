@@ -64,7 +64,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         internal readonly List<Component> components = new List<Component>();
         internal readonly bool inScene;
-        internal bool active = true;
+        private bool active = true;
 
         public GameObject(string name) : this(name, true)
         {

@@ -62,6 +62,8 @@ public class StoryTests
         Engine.Release(KeyCode.D);
         Engine.Press(KeyCode.A);
         Engine.Run(2);
+        Engine.Release(KeyCode.A);
+        Engine.Run(5);
         Assert.Equal(1, Play.Count("Bubble: А?"));
     }
 }
