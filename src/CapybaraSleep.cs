@@ -120,6 +120,8 @@ public class CapybaraSleep : MonoBehaviour
         // Guard so repeated calls start only one chase.
         if (catching) return;
         catching = true;
+        // Ends the sleep and patrol routines, so only the chase moves it.
+        StopAllCoroutines();
         StartCoroutine(CatchRoutine());
     }
 

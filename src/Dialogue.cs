@@ -30,6 +30,7 @@ public class Dialogue : MonoBehaviour
     [SerializeField] private Actor capybara;
     private Coroutine talkTextCoroutine;
     private Coroutine dialogueCoroutine;
+    private Coroutine startDialogueCoroutine;
     public static Action onStartDialogue = null;
     public static Action onEndDialogue = null;
     /// <summary>
@@ -68,9 +69,11 @@ public class Dialogue : MonoBehaviour
 
     public void StartCurrentDialogue()
     {
-        // Stops a sequence that is still running before starting again from currentDialogue.
+        // Stops a sequence that is still running, and the routine waiting on it, before starting
+        // again from currentDialogue.
         if (dialogueCoroutine != null) StopCoroutine(dialogueCoroutine);
-        StartCoroutine(StartCurrentDialogueRoutine());
+        if (startDialogueCoroutine != null) StopCoroutine(startDialogueCoroutine);
+        startDialogueCoroutine = StartCoroutine(StartCurrentDialogueRoutine());
     }
 
     public void StartCurrentDialogue(int id)
@@ -79,7 +82,8 @@ public class Dialogue : MonoBehaviour
         // value.
         currentDialogue = id;
         if (dialogueCoroutine != null) StopCoroutine(dialogueCoroutine);
-        StartCoroutine(StartCurrentDialogueRoutine());
+        if (startDialogueCoroutine != null) StopCoroutine(startDialogueCoroutine);
+        startDialogueCoroutine = StartCoroutine(StartCurrentDialogueRoutine());
     }
 
     private IEnumerator StartCurrentDialogueRoutine()

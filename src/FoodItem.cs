@@ -8,6 +8,7 @@ public class FoodItem : MonoBehaviour
     [SerializeField] private float maxGravityScale = 2f;
 
     private Rigidbody rb;
+    private bool hasLanded;
 
     private void Start()
     {
@@ -29,18 +30,23 @@ public class FoodItem : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         // The food is destroyed on its first tagged contact, so each piece scores at most once.
+        // Destroy waits for the end of the frame, so later contacts in the same step are ignored.
+        if (hasLanded) return;
         if (other.CompareTag("Mouth"))
         {
+            hasLanded = true;
             CartController.instance.FoodInMouth();
             Destroy(gameObject);
         }
         else if (other.CompareTag("Player"))
         {
+            hasLanded = true;
             CartController.instance.FoodOnBody();
             Destroy(gameObject);
         }
         else if (other.CompareTag("Ground"))
         {
+            hasLanded = true;
             Destroy(gameObject);
         }
     }

@@ -7,15 +7,15 @@ public class FoodSpawner : MonoBehaviour
     [SerializeField] private float spawnInterval = 3f;
 
     private float timer;
+    private float currentInterval;
 
     private void Update()
     {
         if(Dialogue.instance.isReady == false) return;
 
+        // The threshold is drawn once, as each wait begins, from 1 to spawnInterval seconds.
+        if (timer == 0) currentInterval = Random.Range(1f, spawnInterval);
         timer += Time.deltaTime;
-        // The threshold is drawn anew each frame from 1 to spawnInterval seconds, so gaps stay
-        // between 1 second and spawnInterval.
-        float currentInterval = Random.Range(1f, spawnInterval);
         if (timer >= currentInterval)
         {
             timer = 0;

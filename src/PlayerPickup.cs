@@ -12,6 +12,7 @@ public class PlayerPickup : MonoBehaviour
     [SerializeField] private Transform holdPoint;
     [SerializeField] private float pickupRadius = 0.5f;
     public PickupItem heldItem;
+    private bool isSweeping;
 
     [Header("Audio")]
     [SerializeField] private AudioSource takeItemAudio;
@@ -110,7 +111,7 @@ public class PlayerPickup : MonoBehaviour
                 CleanZone cleanZone = hit.GetComponent<CleanZone>();
                 if (cleanZone != null && !cleanZone.isCleaned)
                 {
-                    if (heldItem != null && heldItem.isTool)
+                    if (heldItem != null && heldItem.isTool && !isSweeping)
                     {
                         StartCoroutine(SweepRoutine(cleanZone));
                         return;
@@ -161,8 +162,9 @@ public class PlayerPickup : MonoBehaviour
 
     private IEnumerator SweepRoutine(CleanZone zone)
     {
-        // Movement is off for the five seconds of sweeping. The zone counts as cleaned only after
-        // the wait ends.
+        // Movement is off for the five seconds of sweeping, and no second sweep starts. The zone
+        // counts as cleaned only after the wait ends.
+        isSweeping = true;
         GetComponent<PlayerController>().enabled = false;
         cleaningAudio.Play();
         anim.SetInteger("type", 1); // выбираем анимацию метлы
@@ -173,6 +175,7 @@ public class PlayerPickup : MonoBehaviour
         anim.SetBool("isUsing", false); 
         venikAnim.SetBool("isUsing", false);
         cleaningAudio.Stop();
+        isSweeping = false;
         GetComponent<PlayerController>().enabled = true;
         zone.Clean();
     }

@@ -33,6 +33,7 @@ public class RhythmController : MonoBehaviour
     private bool finished;
 
     private float spawnTimer;
+    private float spawnWait;
     private bool spawning = true;
 
     private bool isDancing;
@@ -86,12 +87,11 @@ public class RhythmController : MonoBehaviour
 
         if (spawning)
         {
-            // A new threshold is drawn every frame, so the effective gap is shorter than the drawn
-            // value suggests; the int overload is not used here because spawnInterval is a float,
-            // giving values from 1 to 4.
-            float wait = Random.Range(1, spawnInterval);
+            // The gap is drawn once, as each wait begins; the int overload is not used here because
+            // spawnInterval is a float, giving values from 1 to 4.
+            if (spawnTimer == 0f) spawnWait = Random.Range(1, spawnInterval);
             spawnTimer += Time.deltaTime;
-            if (spawnTimer >= wait)
+            if (spawnTimer >= spawnWait)
             {
                 spawnTimer = 0f;
                 SpawnArrow();

@@ -60,15 +60,23 @@ public class FeedingTests
         Assert.True(Play.Shown("Capybara animation isAngry"));
         Assert.False(Play.Shown("sound HitAudio"));
 
-        // Food that lands in the mouth while it still chews counts as on the body.
+        // Food that lands in the mouth while it still chews counts as on the body. A feeding won
+        // before that is played again.
         for (int frames = 0; ; frames++)
         {
-            Assert.True(frames < 3000, "timed out");
+            Assert.True(frames < 9000, "timed out");
+            if (SceneManager.GetActiveScene().buildIndex == 7)
+            {
+                cart = StartFeeding();
+                mouth = Engine.Find("Mouth").transform;
+            }
             GameObject food = Engine.Find("Berry(Clone)");
-            bool aimed = Math.Abs(Aim(mouth)) < 0.15f, chewing = cart.IsChewing();
+            // Falling right above the mouth, it can only land there.
+            bool aimed = Math.Abs(Aim(mouth)) < 0.15f && food.transform.position.y > mouth.position.y, chewing = cart.IsChewing();
             int satiety = cart.currentSatiety, hits = Play.Count("sound HitAudio"), angry = Play.Count("sound AngryAudio");
             Engine.Step();
-            bool landedInMouth = !(food is null) && food == null && aimed;
+            // Gone, and not with the scene.
+            bool landedInMouth = !(food is null) && food == null && aimed && cart != null;
             if (!landedInMouth || !chewing || !cart.IsChewing()) continue;
             Assert.Equal(angry + 1, Play.Count("sound AngryAudio"));
             Assert.Equal(hits, Play.Count("sound HitAudio"));
@@ -76,7 +84,8 @@ public class FeedingTests
             break;
         }
 
-        Engine.Release(KeyCode.D);
+        // Afresh, before enough catches end the scene: the cart keeps within its bounds.
+        cart = StartFeeding();
         Engine.Press(KeyCode.A);
         Engine.Run(4);
         Assert.Equal(-8f, cart.transform.position.x);

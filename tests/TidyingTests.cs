@@ -67,13 +67,16 @@ public class TidyingTests
         Assert.Equal("Broom", hands.heldItem.gameObject.name);
         Assert.False(Engine.Find("BroomPlace").activeSelf);
         UseAt(12);
-        // Sweeping holds the player still. The capybara snored at the tap, and wakes 4 s after its warning.
+        // Sweeping holds the player still, and Space again starts no second sweep. The capybara
+        // snored at the tap, and wakes 4 s after its warning.
         Engine.Press(KeyCode.A);
         Engine.Run(1);
         Engine.Release(KeyCode.A);
         Assert.Equal(12f, Engine.Find("Player").transform.position.x, 0.1f);
+        Engine.Tap(KeyCode.Space);
         Engine.Run(4.1f);
         Assert.Equal("Верни метлу на место.", quest.text);
+        Assert.Equal(2, Play.Count("sound CleaningAudio"));
         Assert.True(Engine.Find("BroomPlace").activeSelf);
         UseAt(9);
         Assert.Null(hands.heldItem);
@@ -104,6 +107,9 @@ public class TidyingTests
         Play.Until(() => !capybara.isSleeping, 30);
         Engine.Tap(KeyCode.Space);
         Assert.Null(hands.heldItem);
+        // It runs straight at the player at its catch speed: the patrol no longer pulls it away.
+        Transform player = Engine.Find("Player").transform;
+        Play.Until(() => Math.Abs(body.position.x - player.position.x) <= 0.5f, 2.1f);
         Play.Until(() => Play.Count("scene 3 loaded") == 2, 10);
     }
 }
