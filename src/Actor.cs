@@ -11,7 +11,6 @@ public class Actor : MonoBehaviour
 
     [Header("Coroutines")]
     private Coroutine moveToCoroutine;
-    [Header("Coroutines")]
     private Coroutine flipCoroutine;
 
     private void Awake()

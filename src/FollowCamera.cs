@@ -19,6 +19,6 @@ public class FollowCamera : MonoBehaviour
 
     private void LateUpdate()
     {
-        transform.position = target.transform.position + offset;
+        transform.position = target.position + offset;
     }
 }
