@@ -274,12 +274,10 @@ public static class Scenes
         return gameObject;
     }
 
-    private static Collider Box(GameObject gameObject, float width, float height, string tag = "Untagged")
+    private static void Box(GameObject gameObject, float width, float height, string tag = "Untagged")
     {
-        Collider collider = gameObject.AddComponent<Collider>();
-        collider.size = new Vector3(width, height, 1);
+        gameObject.AddComponent<Collider>().size = new Vector3(width, height, 1);
         gameObject.tag = tag;
-        return collider;
     }
 
     private static AudioSource Sound(string name) => new GameObject(name).AddComponent<AudioSource>();

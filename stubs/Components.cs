@@ -19,10 +19,6 @@ namespace UnityEngine
             Engine.Print($"{gameObject.name} animation {name}");
         }
 
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object value) && (bool)value;
-
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object value) ? (int)value : 0;
-
         private void Set(string name, object value)
         {
             if (parameters.TryGetValue(name, out object old) && old.Equals(value)) return;
@@ -70,7 +66,6 @@ namespace UnityEngine.UI
         public enum FitMode
         {
             Unconstrained,
-            MinSize,
             PreferredSize
         }
 

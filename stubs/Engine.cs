@@ -170,8 +170,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor
@@ -183,7 +182,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None,
-        Space, Return, Escape, Tab,
+        Space,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow, DownArrow, RightArrow, LeftArrow,
         Mouse0

@@ -50,7 +50,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 linearVelocity;
-        public bool useGravity = true;
         private Vector3 acceleration;
 
         // The mass is 1, so a force is an acceleration.
@@ -58,7 +57,7 @@ namespace UnityEngine
 
         internal void Integrate()
         {
-            linearVelocity += ((useGravity ? Physics.gravity : Vector3.zero) + acceleration) * Time.deltaTime;
+            linearVelocity += (Physics.gravity + acceleration) * Time.deltaTime;
             acceleration = Vector3.zero;
             transform.position += linearVelocity * Time.deltaTime;
         }
