@@ -78,12 +78,9 @@ public class Dialogue : MonoBehaviour
 
     public void StartCurrentDialogue(int id)
     {
-        // Sets the sequence first, so the routine started below plays id rather than the previous
-        // value.
+        // Sets the sequence first, so the restart plays id rather than the previous value.
         currentDialogue = id;
-        if (dialogueCoroutine != null) StopCoroutine(dialogueCoroutine);
-        if (startDialogueCoroutine != null) StopCoroutine(startDialogueCoroutine);
-        startDialogueCoroutine = StartCoroutine(StartCurrentDialogueRoutine());
+        StartCurrentDialogue();
     }
 
     private IEnumerator StartCurrentDialogueRoutine()
